@@ -1,0 +1,84 @@
+using UnityEngine;
+using Facebook.MiniJSON;
+using System.Collections;
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	/// <summary>
+	/// PlayMaker action that reads the logged-in user's id from the Graph "/me" response.
+	/// </summary>
+	[ActionCategory("Facebook Actions")]
+	[Tooltip("Get Facebook USER ID")]
+	public class facebookGetUserID : FsmStateAction
+	{		
+		[UIHint(UIHint.Description)]
+		[ActionSection("INFORMATION")]
+		public string infoPreview;
+		[UIHint(UIHint.Variable)]
+		public FsmString storeUserID;
+		[ActionSection("EVENTS")]
+		public FsmEvent success;
+		public FsmEvent failed;
+		
+		[UIHint(UIHint.Description)]
+		public string des1 = "Use this only when user is Logged-In successfully";
+		
+		public override void OnEnter()
+		{
+			// If not logged in, no event is sent and the action never finishes.
+			if (FB.IsLoggedIn)
+			{
+				Debug.Log ("LOGGED");
+				FB.API ("/me", Facebook.HttpMethod.GET, parseUserInfo);
+			}
+			else
+			{
+				
+				Debug.LogWarning ("This action only can be called after Loggin successfully");
+			}
+		}
+		void parseUserInfo(FBResult result)
+		{
+			string str;
+			string myFriendID=null;
+			if (result.Error != null)
+			{
+				str = result.Text;
+			} else
+			{
+				str = result.Text;
+			}
+			
+			// The response is parsed before the error check, so a body without "id" throws before
+			// failed is sent.
+			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
+			myFriendID = dict["id"].ToString();
+			if (result.Error != null)
+			{
+				Debug.Log ("Error Response:\n" + result.Error);
+				if(failed != null) Fsm.Event(failed);
+			}else
+			{
+				if(myFriendID==null) 
+				{
+					Debug.Log ("Getting UserID Failed");
+					if(failed != null)Fsm.Event(failed);
+				}
+				else
+				{
+					// success is sent before the variable is stored. The value is set before the
+					// next state runs, because events are processed after this callback returns.
+					if(success != null)Fsm.Event(success);
+					
+					storeUserID.Value=myFriendID;
+					infoPreview=myFriendID;
+				}
+			}
+			if (success == null && failed == null) Finish ();
+		}
+		
+	}
+	
+}

@@ -1,0 +1,85 @@
+using UnityEngine;
+using Facebook.MiniJSON;
+using System.Collections;
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	/// <summary>
+	/// PlayMaker action that reads the logged-in user's name from the Graph "/me" response.
+	/// </summary>
+	[ActionCategory("Facebook Actions")]
+	[Tooltip("Require User Loggin with permissions")]
+	public class facebookGetUserName : FsmStateAction
+	{	
+		[ActionSection("INFORMATION")]
+		[UIHint(UIHint.Description)]
+		public string infoPreview;
+		[UIHint(UIHint.Variable)]
+		public FsmString storeUserName;
+		[ActionSection("EVENTS")]
+		public FsmEvent success;
+		public FsmEvent failed;
+		
+		[UIHint(UIHint.Description)]
+		public string des1 = "Use this only when user is Logged-In successfully";
+		
+		public override void OnEnter()
+		{
+			// If not logged in, no event is sent and the action never finishes.
+			if (FB.IsLoggedIn)
+			{
+				Debug.Log ("LOGGED");
+				FB.API ("/me", Facebook.HttpMethod.GET, parseUserInfo);
+			}
+			else
+			{
+				
+				Debug.LogWarning ("This action only can be called after Loggin successfully");
+			}
+		}
+		void parseUserInfo(FBResult result)
+		{
+			string str;
+			string myFriendName=null;
+			if (result.Error != null)
+			{
+				str = result.Text;
+			} else
+			{
+				str = result.Text;
+			}
+			
+			// Parsing happens before the error check, so a response without "name" throws instead
+			// of sending failed.
+			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
+			myFriendName = dict["name"].ToString();
+			
+			if (result.Error != null)
+			{
+				Debug.Log ("Error Response:\n" + result.Error);
+				if(failed != null) Fsm.Event(failed);
+			}else
+			{
+				if(myFriendName==null) 
+				{
+					Debug.Log ("Getting UserName Failed");
+					if(failed != null)Fsm.Event(failed);
+				}
+				else
+				{
+					// success is sent before storeUserName is written, the same order as in the id
+					// action.
+					if(success != null)Fsm.Event(success);
+					
+					storeUserName.Value=myFriendName;
+					infoPreview=myFriendName;
+				}
+			}
+			if (success == null && failed == null) Finish ();
+		}
+		
+	}
+	
+}

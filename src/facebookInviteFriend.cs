@@ -1,0 +1,184 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using Facebook.MiniJSON;
+using System.Collections.Generic;
+using System.Linq;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	/// <summary>
+	/// PlayMaker action that opens the app request dialog so the player can invite friends,
+	/// filtered by sendTo.
+	/// </summary>
+	[ActionCategory("Facebook Actions")]
+	[Tooltip("Get Facebook USER ID")]
+	
+	public class facebookInviteFriend : FsmStateAction
+	{
+		public showUp.theOptions sendTo;
+		
+		[UIHint(UIHint.Description)]
+		public string des1 = "Use this only when user is Logged-In successfully";
+		
+		[ActionSection("SETTINGS")]
+		public FsmString FriendSelectorTitle=(FsmString)"Join me";
+		public FsmString FriendSelectorMessage=(FsmString)"This is an awesome game";
+		private string FriendSelectorFilters;
+		private string op1="[\"all\"]";
+		private string op2="[\"app_users\"]";
+		private string op3="[\"app_non_users\"]";
+		
+		private string FriendSelectorData="{}";
+		private string FriendSelectorExcludeIds=string.Empty;
+		public FsmInt maxSelection=(FsmInt)1;
+		
+		
+		[ActionSection("EVENTS")]
+		[RequiredField]
+		public FsmEvent success;
+		[RequiredField]
+		public FsmEvent failed;
+		[RequiredField]
+		public FsmEvent cancelled;
+		
+		[ActionSection("REPORT")]
+		[UIHint(UIHint.Variable)]
+		public FsmInt invitationsHaveSent;
+		
+		public override void OnEnter()
+		{
+			
+			if (FB.IsLoggedIn)
+			{
+				if (FriendSelectorTitle.Value==null) FriendSelectorTitle.Value="Join me";
+				if (FriendSelectorMessage.Value==null) FriendSelectorMessage.Value="have a look";
+				// Maps the option to the JSON filter array the dialog expects. An unmatched value
+				// leaves the filter from the previous run.
+				if (sendTo==showUp.theOptions.All) FriendSelectorFilters=op1;
+				if (sendTo==showUp.theOptions.AppUsers) FriendSelectorFilters=op2;
+				if (sendTo==showUp.theOptions.AppNonUser) FriendSelectorFilters=op3;
+				CallAppRequestAsFriendSelector();
+
+			}
+			else
+			{
+				
+				Debug.LogWarning ("This action only can be called after Loggin successfully");
+			}
+		}
+		
+		private string ApiQuery = string.Empty;
+		void CallAppRequestAsFriendSelector()
+		{
+			int? maxRecipients = null;
+			if (maxSelection.Value > 0)
+			{
+				try
+				{
+					maxRecipients = (int)maxSelection.Value;
+				} 
+				catch (Exception e)
+				{
+					Debug.Log (e.Message);
+				}		
+			}
+			// Overwrites the guarded value above, so zero or a negative number reaches the SDK as
+			// the recipient limit.
+			maxRecipients = (int)maxSelection.Value;
+			// exclude ids need to be a collection of user Id strings
+			string[] excludeIds = FriendSelectorExcludeIds == string.Empty ? null : FriendSelectorExcludeIds.Split(',');
+			
+			// filters has to be a JSON array
+			List<object> filters = null;
+			if (!string.IsNullOrEmpty(FriendSelectorFilters))
+			{
+				try
+				{
+					filters = Json.Deserialize(FriendSelectorFilters) as List<object>;
+				}
+				catch
+				{
+					throw new Exception("JSON Parse error");
+				}
+			}
+			
+			FB.AppRequest
+				(
+					FriendSelectorMessage.Value,
+					null,
+					filters,
+					excludeIds,
+					maxRecipients,
+					FriendSelectorData,
+					FriendSelectorTitle.Value,
+					Callback
+					);
+		}
+		
+		/// <summary>
+		/// The cancelled event is sent, or the action finishes, before the result is read. Later
+		/// events therefore only apply if the state has not already changed.
+		/// </summary>
+		void Callback(FBResult result)
+		{	
+			//check for error
+			if (!string.IsNullOrEmpty(result.Error))
+			{
+				Debug.Log ("Error Response:\n" + result.Error);
+				if(failed != null) Fsm.Event(failed);
+			}
+			
+			
+			try
+			{
+				if (cancelled!=null)Fsm.Event(cancelled);
+				else Finish ();
+			}
+			catch(Exception e)
+			{
+				Debug.Log (e.Message);
+			}
+			
+			if (result!=null)
+			{	
+				// The result is expected to hold a "to" list. Without one the lookup throws, for
+				// example when the dialog was closed.
+				var resultDict = Json.Deserialize(result.Text) as Dictionary<string,object>;
+				
+				IEnumerable<object> friendsList = (IEnumerable<object>)resultDict["to"];
+				
+				// Counts the invited recipients, for example 3 when three friends were picked.
+				invitationsHaveSent.Value=friendsList.Count();
+				
+				if(!ApiQuery.Contains("/picture"))
+				{
+					if(friendsList.Count()>0 && success != null) Fsm.Event(success);
+				}
+				
+				if(friendsList.Count()<1) Fsm.Event(cancelled);
+			}
+		}
+		void CallFBAPI()
+		{
+			FB.API(ApiQuery, Facebook.HttpMethod.GET, Callback);
+		}
+		
+		
+	}
+	
+	
+}
+/// <summary>
+/// Options for which friends the invite dialog lists.
+/// </summary>
+public class showUp {
+	public enum theOptions
+	{
+		All,
+		AppUsers,
+		AppNonUser
+		
+	}
+}

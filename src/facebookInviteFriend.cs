@@ -84,9 +84,6 @@ namespace HutongGames.PlayMaker.Actions
 					Debug.Log (e.Message);
 				}		
 			}
-			// Overwrites the guarded value above, so zero or a negative number reaches the SDK as
-			// the recipient limit.
-			maxRecipients = (int)maxSelection.Value;
 			// exclude ids need to be a collection of user Id strings
 			string[] excludeIds = FriendSelectorExcludeIds == string.Empty ? null : FriendSelectorExcludeIds.Split(',');
 			
@@ -118,8 +115,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		
 		/// <summary>
-		/// The cancelled event is sent, or the action finishes, before the result is read. Later
-		/// events therefore only apply if the state has not already changed.
+		/// An error sends failed. Otherwise invited friends send success, and a cancelled dialog or
+		/// nobody picked sends cancelled.
 		/// </summary>
 		void Callback(FBResult result)
 		{	
@@ -129,25 +126,12 @@ namespace HutongGames.PlayMaker.Actions
 				Debug.Log ("Error Response:\n" + result.Error);
 				if(failed != null) Fsm.Event(failed);
 			}
-			
-			
-			try
-			{
-				if (cancelled!=null)Fsm.Event(cancelled);
-				else Finish ();
-			}
-			catch(Exception e)
-			{
-				Debug.Log (e.Message);
-			}
-			
-			if (result!=null)
+			else if (result!=null)
 			{	
-				// The result is expected to hold a "to" list. Without one the lookup throws, for
-				// example when the dialog was closed.
+				// A result without a "to" list, as when the dialog was closed, counts no one.
 				var resultDict = Json.Deserialize(result.Text) as Dictionary<string,object>;
 				
-				IEnumerable<object> friendsList = (IEnumerable<object>)resultDict["to"];
+				IEnumerable<object> friendsList = resultDict.TryGetValue("to", out var to) ? (IEnumerable<object>)to : new List<object>();
 				
 				// Counts the invited recipients, for example 3 when three friends were picked.
 				invitationsHaveSent.Value=friendsList.Count();

@@ -42,19 +42,16 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			string str;
 			string myUserLocale=null;
-			// On error, failed is sent here and again after parsing. Parsing still runs on the
-			// error body, and throws if it has no "locale".
 			if (result.Error != null)
 			{
 				str = result.Text;
-				if(failed != null) Fsm.Event(failed);
 			} else
 			{
 				str = result.Text;
 			}
 			
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myUserLocale = dict["locale"].ToString();
+			myUserLocale = dict?["locale"]?.ToString();
 			
 			if (result.Error != null)
 			{

@@ -51,10 +51,9 @@ namespace HutongGames.PlayMaker.Actions
 				str = result.Text;
 			}
 			
-			// The response is parsed before the error check, so a body without "id" throws before
-			// failed is sent.
+			// An error or a body without "id" leaves myFriendID null, and failed is sent below.
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myFriendID = dict["id"].ToString();
+			myFriendID = dict?["id"]?.ToString();
 			if (result.Error != null)
 			{
 				Debug.Log ("Error Response:\n" + result.Error);

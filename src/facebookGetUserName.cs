@@ -51,10 +51,9 @@ namespace HutongGames.PlayMaker.Actions
 				str = result.Text;
 			}
 			
-			// Parsing happens before the error check, so a response without "name" throws instead
-			// of sending failed.
+			// An error or a response without "name" leaves myFriendName null, and failed is sent.
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myFriendName = dict["name"].ToString();
+			myFriendName = dict?["name"]?.ToString();
 			
 			if (result.Error != null)
 			{

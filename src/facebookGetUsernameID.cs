@@ -56,10 +56,10 @@ namespace HutongGames.PlayMaker.Actions
 				str = result.Text;
 			}
 			
-			// Both keys must be present. A missing one throws before any event is sent.
+			// Both keys must be present. A missing one sends failed.
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myUserName = dict["name"].ToString();
-			myUserID = dict["id"].ToString();
+			myUserName = dict?["name"]?.ToString();
+			myUserID = dict?["id"]?.ToString();
 			
 			if (result.Error != null)
 			{

@@ -46,5 +46,18 @@ namespace Tests
 			Assert.Equal("1001", id.Value);
 			Assert.Equal(FB.AccessToken, token.Value);
 		}
+
+		[Fact]
+		public void ProfileReadsFailOnNoConnectionAndOnAMissingField()
+		{
+			FB.NoConnection = true;
+			Assert.Equal("failed", Run(new facebookGetUserID { storeUserID = new FsmString(), success = Success, failed = Failed }));
+			Assert.Equal("failed", Run(new facebookGetUserName { storeUserName = new FsmString(), success = Success, failed = Failed }));
+			Assert.Equal("failed", Run(new facebookGetLocale { storeUserLocale = new FsmString(), success = Success, failed = Failed }));
+			Assert.Equal("failed", Run(new facebookGetUsernameID { storeUserName = new FsmString(), storeUserID = new FsmString(), storeTokenKey = new FsmString(), success = Success, failed = Failed }));
+			FB.NoConnection = false;
+			FB.Account.Locale = null;
+			Assert.Equal("failed", Run(new facebookGetLocale { storeUserLocale = new FsmString(), success = Success, failed = Failed }));
+		}
 	}
 }

@@ -25,9 +25,8 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 
-			// Drops the last character of askFor, e.g. "email," becomes "email". This runs on
-			// every entry, so a state entered twice loses one more character each time.
-			if (askFor.Length>2) {
+			// Drops a trailing comma of askFor, e.g. "email," becomes "email".
+			if (askFor.EndsWith(",")) {
 				askFor = askFor.Substring(0, askFor.Length - 1);
 
 			}

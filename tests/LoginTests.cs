@@ -22,6 +22,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LogInDropsOnlyATrailingCommaOfAskFor()
+		{
+			var action = Request("email,user_friends,");
+			Run(action);
+			FB.Logout();
+			Assert.Equal("LogginSuccess", Run(action));
+			Assert.Equal("email,user_friends", action.askFor);
+			action = Request("email");
+			Run(action);
+			Assert.Equal("email", action.askFor);
+		}
+
+		[Fact]
 		public void LogInWhenLoggedInOpensNoDialog()
 		{
 			LogIn();

@@ -39,8 +39,8 @@ namespace HutongGames.PlayMaker.Actions
 					storeBool.Value=FB.IsLoggedIn;
 				infoPreview="User is NOT logged yet";
 			}
-					// Finishes only when neither event is set.
-					if (isLogged == null && isNotLogged == null) Finish ();
+					// Finishes when the event for the login state is not set.
+					if (FB.IsLoggedIn ? isLogged == null : isNotLogged == null) Finish ();
 		}
 		
 		

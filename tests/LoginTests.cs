@@ -73,6 +73,9 @@ namespace Tests
 			LogIn();
 			Assert.Equal("isLogged", Run(action));
 			Assert.True(stored.Value);
+			action.isNotLogged = null;
+			FB.Logout();
+			Assert.Equal("FINISHED", Run(action));
 		}
 
 		[Fact]

@@ -128,10 +128,11 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			else if (result!=null)
 			{	
-				// A result without a "to" list, as when the dialog was closed, counts no one.
+				// A result without a parsable body or a "to" list, as when the dialog was closed,
+				// counts no one.
 				var resultDict = Json.Deserialize(result.Text) as Dictionary<string,object>;
 				
-				IEnumerable<object> friendsList = resultDict.TryGetValue("to", out var to) ? (IEnumerable<object>)to : new List<object>();
+				IEnumerable<object> friendsList = resultDict != null && resultDict.TryGetValue("to", out var to) ? (IEnumerable<object>)to : new List<object>();
 				
 				// Counts the invited recipients, for example 3 when three friends were picked.
 				invitationsHaveSent.Value=friendsList.Count();

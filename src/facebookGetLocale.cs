@@ -66,11 +66,10 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else
 				{
-					// success is sent before storeUserLocale is written.
-					if(success != null)Fsm.Event(success);
-					
 					storeUserLocale.Value=myUserLocale;
 					infoPreview=myUserLocale;
+					
+					if(success != null)Fsm.Event(success);
 				}
 			}
 			if (success == null && failed == null) Finish ();

@@ -67,12 +67,10 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else
 				{
-					// success is sent before the variable is stored. The value is set before the
-					// next state runs, because events are processed after this callback returns.
-					if(success != null)Fsm.Event(success);
-					
 					storeUserID.Value=myFriendID;
 					infoPreview=myFriendID;
+					
+					if(success != null)Fsm.Event(success);
 				}
 			}
 			if (success == null && failed == null) Finish ();

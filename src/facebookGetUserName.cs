@@ -68,12 +68,10 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else
 				{
-					// success is sent before storeUserName is written, the same order as in the id
-					// action.
-					if(success != null)Fsm.Event(success);
-					
 					storeUserName.Value=myFriendName;
 					infoPreview=myFriendName;
+					
+					if(success != null)Fsm.Event(success);
 				}
 			}
 			if (success == null && failed == null) Finish ();

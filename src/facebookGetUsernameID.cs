@@ -71,7 +71,7 @@ namespace HutongGames.PlayMaker.Actions
 				Debug.Log ("Getting UserName Failed");
 				if(failed != null)Fsm.Event(failed);
 			}
-			else if(success != null && myUserID != null && myUserName != null)
+			else if(myUserID != null && myUserName != null)
 			{
 				storeUserName.Value=myUserName;
 				storeUserID.Value=myUserID;
@@ -79,7 +79,7 @@ namespace HutongGames.PlayMaker.Actions
 				// holds the player's credential.
 				storeTokenKey.Value=FB.AccessToken;
 				infoPreview=myUserName + "\n" + myUserID;
-				Fsm.Event(success);
+				if(success != null) Fsm.Event(success);
 			}
 			else if(failed != null)
 			{

@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
-			// If not logged in, no event is sent and the action never finishes.
+			// If not logged in, failed is sent.
 			if (FB.IsLoggedIn)
 			{
 				Debug.Log ("LOGGED");
@@ -37,6 +37,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				
 				Debug.LogWarning ("This action only can be called after Loggin successfully");
+				if(failed != null) Fsm.Event(failed);
 			}
 		}
 		void parseUserInfo(FBResult result)

@@ -66,6 +66,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				
 				Debug.LogWarning ("This action only can be called after Loggin successfully");
+				if(failed != null) Fsm.Event(failed);
 			}
 		}
 		

@@ -37,6 +37,7 @@ namespace HutongGames.PlayMaker.Actions
 			else
 			{
 				Debug.LogWarning ("This action only can be called after Loggin successfully");
+				if(failed != null) Fsm.Event(failed);
 			}
 		}
 		

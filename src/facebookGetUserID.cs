@@ -43,7 +43,7 @@ namespace HutongGames.PlayMaker.Actions
 		void parseUserInfo(FBResult result)
 		{
 			string str;
-			string myFriendID=null;
+			string myUserID=null;
 			if (result.Error != null)
 			{
 				str = result.Text;
@@ -52,24 +52,24 @@ namespace HutongGames.PlayMaker.Actions
 				str = result.Text;
 			}
 			
-			// An error or a body without "id" leaves myFriendID null, and failed is sent below.
+			// An error or a body without "id" leaves myUserID null, and failed is sent below.
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myFriendID = dict?["id"]?.ToString();
+			myUserID = dict?["id"]?.ToString();
 			if (result.Error != null)
 			{
 				Debug.Log ("Error Response:\n" + result.Error);
 				if(failed != null) Fsm.Event(failed);
 			}else
 			{
-				if(myFriendID==null) 
+				if(myUserID==null) 
 				{
 					Debug.Log ("Getting UserID Failed");
 					if(failed != null)Fsm.Event(failed);
 				}
 				else
 				{
-					storeUserID.Value=myFriendID;
-					infoPreview=myFriendID;
+					storeUserID.Value=myUserID;
+					infoPreview=myUserID;
 					
 					if(success != null)Fsm.Event(success);
 				}

@@ -43,7 +43,7 @@ namespace HutongGames.PlayMaker.Actions
 		void parseUserInfo(FBResult result)
 		{
 			string str;
-			string myFriendName=null;
+			string myUserName=null;
 			if (result.Error != null)
 			{
 				str = result.Text;
@@ -52,9 +52,9 @@ namespace HutongGames.PlayMaker.Actions
 				str = result.Text;
 			}
 			
-			// An error or a response without "name" leaves myFriendName null, and failed is sent.
+			// An error or a response without "name" leaves myUserName null, and failed is sent.
 			IDictionary dict = Facebook.MiniJSON.Json.Deserialize(str) as IDictionary;
-			myFriendName = dict?["name"]?.ToString();
+			myUserName = dict?["name"]?.ToString();
 			
 			if (result.Error != null)
 			{
@@ -62,15 +62,15 @@ namespace HutongGames.PlayMaker.Actions
 				if(failed != null) Fsm.Event(failed);
 			}else
 			{
-				if(myFriendName==null) 
+				if(myUserName==null) 
 				{
 					Debug.Log ("Getting UserName Failed");
 					if(failed != null)Fsm.Event(failed);
 				}
 				else
 				{
-					storeUserName.Value=myFriendName;
-					infoPreview=myFriendName;
+					storeUserName.Value=myUserName;
+					infoPreview=myUserName;
 					
 					if(success != null)Fsm.Event(success);
 				}

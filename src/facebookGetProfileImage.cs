@@ -14,9 +14,9 @@ namespace HutongGames.PlayMaker.Actions
 		
 		[UIHint(UIHint.Description)]
 		public string url = "Require user ID";
-		private string s1 = "https";
-		private string s2 = "://graph.facebook.com/";
-		private string s3 = "/picture?type=large";
+		private string urlScheme = "https";
+		private string urlHost = "://graph.facebook.com/";
+		private string urlPicturePath = "/picture?type=large";
 		
 		// Results
 		[UIHint(UIHint.Variable)]
@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 			// With a null id no download starts. OnUpdate then finds wwwObject null and finishes
 			// with an error string.
 			if (userID.Value==null) return;
-			url=s1 + s2 + userID.Value +s3;
+			url=urlScheme + urlHost + userID.Value +urlPicturePath;
 			 
 			
 			if (string.IsNullOrEmpty(url))

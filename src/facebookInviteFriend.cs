@@ -26,9 +26,9 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmString FriendSelectorTitle=(FsmString)"Join me";
 		public FsmString FriendSelectorMessage=(FsmString)"This is an awesome game";
 		private string FriendSelectorFilters;
-		private string op1="[\"all\"]";
-		private string op2="[\"app_users\"]";
-		private string op3="[\"app_non_users\"]";
+		private string filterAll="[\"all\"]";
+		private string filterAppUsers="[\"app_users\"]";
+		private string filterAppNonUsers="[\"app_non_users\"]";
 		
 		private string FriendSelectorData="{}";
 		private string FriendSelectorExcludeIds=string.Empty;
@@ -56,9 +56,9 @@ namespace HutongGames.PlayMaker.Actions
 				if (FriendSelectorMessage.Value==null) FriendSelectorMessage.Value="have a look";
 				// Maps the option to the JSON filter array the dialog expects. An unmatched value
 				// leaves the filter from the previous run.
-				if (sendTo==showUp.theOptions.All) FriendSelectorFilters=op1;
-				if (sendTo==showUp.theOptions.AppUsers) FriendSelectorFilters=op2;
-				if (sendTo==showUp.theOptions.AppNonUser) FriendSelectorFilters=op3;
+				if (sendTo==showUp.theOptions.All) FriendSelectorFilters=filterAll;
+				if (sendTo==showUp.theOptions.AppUsers) FriendSelectorFilters=filterAppUsers;
+				if (sendTo==showUp.theOptions.AppNonUser) FriendSelectorFilters=filterAppNonUsers;
 				CallAppRequestAsFriendSelector();
 
 			}

@@ -23,8 +23,8 @@ namespace HutongGames.PlayMaker.Actions
 		public string des1 = "Use this only when user is Logged-In successfully";
 		
 		[ActionSection("SETTINGS")]
-		public FsmString FriendSelectorTitle=(FsmString)"Join me";
-		public FsmString FriendSelectorMessage=(FsmString)"This is an awesome game";
+		public FsmString FriendSelectorTitle="Join me";
+		public FsmString FriendSelectorMessage="This is an awesome game";
 		private string FriendSelectorFilters;
 		private string filterAll="[\"all\"]";
 		private string filterAppUsers="[\"app_users\"]";
@@ -32,7 +32,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		private string FriendSelectorData="{}";
 		private string FriendSelectorExcludeIds=string.Empty;
-		public FsmInt maxSelection=(FsmInt)1;
+		public FsmInt maxSelection=1;
 		
 		
 		[ActionSection("EVENTS")]
@@ -78,7 +78,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				try
 				{
-					maxRecipients = (int)maxSelection.Value;
+					maxRecipients = maxSelection.Value;
 				} 
 				catch (Exception e)
 				{

@@ -46,8 +46,7 @@ namespace HutongGames.PlayMaker.Actions
 		void CallFBFeed()
 		{
 			
-			var feedLink       = string.Empty; 
-			feedLink="http://apps.facebook.com/"+FB.AppId+"/?challenge_brag=" + (FB.IsLoggedIn ? FB.UserId : "guest");
+			var feedLink       = "http://apps.facebook.com/"+FB.AppId+"/?challenge_brag=" + (FB.IsLoggedIn ? FB.UserId : "guest");
 			var feedMessage    = message.Value;
 			var feedName       = linkText.Value;
 			
@@ -56,11 +55,10 @@ namespace HutongGames.PlayMaker.Actions
 			var feedActionLink = string.Empty;
 			var feedReference  = string.Empty;
 			var mediaSource    = string.Empty;
-			FacebookDelegate callback=getReport;
 			
 			// Arguments are positional in the SDK's Feed signature, so reordering the locals
 			// changes what is posted.
-			FB.Feed(string.Empty, feedLink, feedName, feedMessage, string.Empty, feedPicture, mediaSource, feedActionName, feedActionLink, feedReference, null, callback);
+			FB.Feed(string.Empty, feedLink, feedName, feedMessage, string.Empty, feedPicture, mediaSource, feedActionName, feedActionLink, feedReference, null, getReport);
 		}
 		
 		/// <summary>
